@@ -6,7 +6,7 @@ namespace ElriTra
     {
         DcbAppContext AppContext { get; set;}
 
-        private async void CheckVersion(Page page)
+        private async Task CheckVersion(Page page)
         {
             FlcsApiMobile.VerionInfoResponse response = await AppContext.ApiRequestAsync<FlcsApiMobile.VerionInfoResponse>("/api/mobile/flcs/verinfo");
             const int APP_VERSION_8B = 0x00000100;
@@ -29,7 +29,7 @@ namespace ElriTra
             MainPage = new AppShell();
             try
             {
-                CheckVersion(MainPage);
+                CheckVersion(MainPage).ContinueWith(task => Console.WriteLine("Error: could not fetch version information"), TaskContinuationOptions.OnlyOnFaulted);
             } catch (Exception)
             {
                 Console.WriteLine("Error: could not fetch version information");
