@@ -28,6 +28,13 @@ namespace ElriTra.Tests
             Assert.NotNull(login.Error);
             Assert.IsType<LoginPage>(Shell.Current.CurrentPage);
 
+            await using (await Harness.StartPlainPage())
+            {
+                login.LoginCommand.Execute(null);
+                await Harness.Until(() => !login.Busy);
+                Assert.StartsWith("Could not log in", login.Error);
+            }
+            Environment.SetEnvironmentVariable("FLCS_API_ADDRESS", cloud.Urls.First());
             await Harness.LogIn();
         }
 

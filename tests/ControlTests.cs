@@ -31,6 +31,11 @@ namespace ElriTra.Tests
             Assert.Single(control.ControlGroups[0].ControlSections[0].Presets, preset => preset.IsSelected);
             var stored = await DcbAppContext.CurrentContext.ApiRequestAsync<VenueControlsResponse>("/api/mobile/flcs/venues/1/controls");
             Assert.Equal(3, stored.ControlGroups[0].ControlSections[0].SelectedPresetId);
+
+            await using var page = await Harness.StartPlainPage();
+            control.ControlGroups[0].ControlSections[0].Presets[0].Click.Execute(null);
+            await Harness.Until(() => !control.Busy);
+            Assert.StartsWith("Could not show the controls", control.Notice);
         }
 
         [Fact]

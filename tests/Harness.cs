@@ -19,6 +19,16 @@ namespace ElriTra.Tests
             return cloud;
         }
 
+        // A host that answers every request with a plain page instead of the cloud's JSON.
+        public static async Task<WebApplication> StartPlainPage()
+        {
+            WebApplication page = WebApplication.Create(["--urls", "http://127.0.0.1:0"]);
+            page.MapFallback(() => "Down for maintenance");
+            await page.StartAsync();
+            Environment.SetEnvironmentVariable("FLCS_API_ADDRESS", page.Urls.First());
+            return page;
+        }
+
         public static App StartApp()
         {
             StandInPhone.Alerts.Clear();

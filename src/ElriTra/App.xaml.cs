@@ -29,7 +29,7 @@ namespace ElriTra
             MainPage = new AppShell();
             try
             {
-                CheckVersion(MainPage).ContinueWith(task => Console.WriteLine("Error: could not fetch version information"), TaskContinuationOptions.OnlyOnFaulted);
+                CheckVersion(MainPage).ContinueWith(task => Console.WriteLine("Error: could not fetch version information"), TaskContinuationOptions.NotOnRanToCompletion);
             } catch (Exception)
             {
                 Console.WriteLine("Error: could not fetch version information");

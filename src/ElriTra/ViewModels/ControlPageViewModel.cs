@@ -58,6 +58,10 @@ namespace ElriTra.ViewModels
             {
                 Notice = $"The cloud refused the request ({(int)e.StatusCode})";
             }
+            catch (Exception e)
+            {
+                Notice = $"Could not show the controls: {e.Message}";
+            }
             Busy = false;
         }
     }

@@ -48,6 +48,10 @@ namespace ElriTra.ViewModels
             {
                 Error = "Login failed, please check your username and password";
             }
+            catch (Exception e)
+            {
+                Error = $"Could not log in: {e.Message}";
+            }
             Busy = false;
         }
     }
