@@ -12,9 +12,8 @@ namespace ElriTra
             const int APP_VERSION_8B = 0x00000100;
             const int APP_VERSION_16B = APP_VERSION_8B << 8;
             const int APP_VERSION_24B = APP_VERSION_16B << 8;
-            const int APP_VERSION_32B = APP_VERSION_24B << 8;
             const int APP_VERSION =
-                12 + APP_VERSION_8B * 0 + APP_VERSION_16B * 0 + APP_VERSION_24B * 1 + APP_VERSION_32B * 0;
+                12 + APP_VERSION_8B * 0 + APP_VERSION_16B * 0 + APP_VERSION_24B * 1;
             if ((response.AvailVersionMajorL << 24) + (response.AvailVersionMajorR << 16) + (response.AvailVersionMinorL << 8) + response.AvailVersionMinorR > APP_VERSION)
             {
                 await page.DisplayAlert("Update", "There is a new version available, please update this app", "Got it");
